@@ -4,20 +4,9 @@ using UnityEngine;
 /// Enemy tank. SpotPlayer sets playerSpotted and playerTransform; while the player is spotted the
 /// whole tank faces them and the turret child is active.
 /// </summary>
-public class EnemyController : MonoBehaviour
+public partial class EnemyController : MonoBehaviour
 {
-    public GameController controller;
-
-    public Transform playerTransform;
-    public bool playerSpotted = false;
-
     GameObject childTurret;
-
-    private void Awake()
-    {
-        // Requires a child named "Turret".
-        childTurret = transform.Find("Turret").gameObject;
-    }
 
     private void Start()
     {

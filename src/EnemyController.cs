@@ -4,7 +4,7 @@ using UnityEngine;
 /// Patrols a rectangle, aims at the player once it has been spotted, and shoots every reloadDelay
 /// seconds.
 /// </summary>
-public class EnemyController : MonoBehaviour
+public partial class EnemyController : MonoBehaviour
 {
     public GameController controller;
     public bool isGoingDown = false;
@@ -41,6 +41,8 @@ public class EnemyController : MonoBehaviour
     private void Awake()
     {
         bc = GetComponent<BoxCollider2D>();
+        // Requires a child named "Turret".
+        childTurret = transform.Find("Turret").gameObject;
     }
 
     private void Update()
