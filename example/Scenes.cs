@@ -264,11 +264,11 @@ public static class Scenes
     {
         var pickup = Make(name, root, 0f, 0f, "PowerUps");
         Collider(pickup, 0.12f, 0.12f, true);
-        pickup.AddComponent<SpriteRenderer>();
         var powerUp = pickup.AddComponent<PowerUp>();
         powerUp.whichPowerUp = whichPowerUp;
         powerUp.spr1 = new Sprite(name + "1");
         powerUp.spr2 = new Sprite(name + "2");
+        pickup.AddComponent<SpriteRenderer>().sprite = powerUp.spr1;
         return pickup;
     }
 
