@@ -18,12 +18,10 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 up => new Vector2(0, 1);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
@@ -65,8 +63,6 @@ namespace UnityEngine
         /// Moves from a to b by t, clamped to 0..1.
         /// </summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
-
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     /// <summary>
@@ -93,8 +89,6 @@ namespace UnityEngine
         /// Turns by z degrees about z, then x about x, then y about y.
         /// </summary>
         public static Quaternion Euler(float x, float y, float z) => Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
-
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
         /// <summary>
         /// The angles that Euler turns back into this rotation, each in 0..360.
@@ -220,7 +214,6 @@ namespace UnityEngine
 
         public static Color white => new Color(1, 1, 1);
         public static Color yellow => new Color(1, 0.92f, 0.016f);
-        public static Color black => new Color(0, 0, 0);
     }
 
     public static class Mathf

@@ -190,11 +190,7 @@ namespace UnityEngine
             set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value.Normalized();
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         /// <summary>
         /// The object's up axis in the world; set, it turns about z to point there.
