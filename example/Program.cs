@@ -1,5 +1,6 @@
 // The host program: boots the game and turns typed commands into frames, keys and the mouse.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -46,7 +47,7 @@ public static class Commands
         {
             return Run(words);
         }
-        catch (FormatException)
+        catch (Exception e) when (e is FormatException || e is KeyNotFoundException)
         {
             return Usage;
         }
@@ -75,6 +76,10 @@ public static class Commands
                 keys.ForEach(Host.Release);
                 return "";
             case "aim" when words.Length == 3:
+                if (Camera.main == null)
+                {
+                    return "no camera in this scene\n";
+                }
                 Host.MoveMouse(Camera.main.WorldToScreenPoint(new Vector3(Number(words[1]), Number(words[2]))));
                 return "";
             case "wait" when words.Length == 2:
