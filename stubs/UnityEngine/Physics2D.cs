@@ -62,14 +62,15 @@ namespace UnityEngine
     /// </summary>
     public class Collision2D
     {
+        readonly Collider2D other;
+
         internal Collision2D(Collider2D other)
         {
-            collider = other;
+            this.other = other;
         }
 
-        public Collider2D collider { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
+        public GameObject gameObject => other.gameObject;
+        public Transform transform => other.transform;
     }
 
     public static class Physics2D
