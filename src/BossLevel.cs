@@ -154,7 +154,7 @@ public class BossLevel : MonoBehaviour
             for (float y = minBoxSpawnY; y <= maxBoxSpawnY; y += boxIncrements)
             {
                 Vector3 pos = new Vector3(x, y, 0);
-                Quaternion rot = new Quaternion(0f, 0f, 0f, 0);
+                Quaternion rot = Quaternion.identity;
                 GameObject go = Instantiate(box, pos, rot, BoxContainer.transform);
                 BoxCollider2D bc = go.GetComponent<BoxCollider2D>();
                 go.GetComponent<BoxController>().bossLevel = this;
@@ -254,12 +254,12 @@ public class BossLevel : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on every health change, so it must not trigger twice. Once the player is destroyed,
-    /// later calls would reach a destroyed object.
+    /// Runs on every health change, so it triggers only once: later hits leave the destroyed player
+    /// alone.
     /// </summary>
     private void CheckFailed()
     {
-        if (playerHealth <= 0)
+        if (playerHealth <= 0 && !isGameOver)
         {
             Destroy(thePlayer);
             isGameOver = true;

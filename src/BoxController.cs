@@ -46,13 +46,13 @@ public class BoxController : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // Enemy tanks touching a box leave it intact. Any other contact blows it up.
+        // Enemy tanks and the map touching a box leave it intact. Any other contact blows it up.
         if (collision.transform.tag == "Enemy")
         {
             return;
         }
 
-        if (collision != null || collision.gameObject.name != "map")
+        if (collision != null && collision.gameObject.name != "map")
         {
             BlowUp();
         }

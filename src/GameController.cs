@@ -212,7 +212,7 @@ public class GameController : MonoBehaviour
                 if (Random.value < percentageBoxSpawn)
                 {
                     Vector3 pos = new Vector3(xPos, yPos, 0);
-                    Quaternion rot = new Quaternion(0, 0, 0, 0);
+                    Quaternion rot = Quaternion.identity;
 
                     GameObject boxClone = Instantiate(box, pos, rot, stuff.transform);
                     boxClone.GetComponent<BoxController>().controller = this;
@@ -300,7 +300,7 @@ public class GameController : MonoBehaviour
     {
         // Sets isGameOver so Update builds no further levels, and switches the music to the
         // game-over clip.
-        if (playerHealth <= 0)
+        if (playerHealth <= 0 && !isGameOver)
         {
             Destroy(thePlayer);
             isGameOver = true;
@@ -328,7 +328,7 @@ public class GameController : MonoBehaviour
         // equally likely.
         if (Random.value <= powerupChances)
         {
-            GameObject powerUpObj = new GameObject();
+            GameObject powerUpObj = null;
 
             int coinFlip = Random.Range(0, 3);
             switch (coinFlip)

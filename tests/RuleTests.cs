@@ -6,14 +6,15 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The rules that the jobs rest on: hearts, the health cap, the boss's bar and bonus, boss bullets.
+/// The rules that the jobs rest on: hearts, the health cap, one game over, the boss's bar and
+/// bonus, boss bullets.
 /// </summary>
 public class RuleTests : Play
 {
     [Theory]
     [InlineData("Game")]
     [InlineData("Boss")]
-    public void HeartsShowEachHalfHeartAndHealthStopsAtSix(string scene)
+    public void HeartsShowEachHalfHeartHealthStopsAtSixAndGameOverComesOnce(string scene)
     {
         Open(scene);
         Action<int> health = scene == "Game" ? One<GameController>().PlayerHealth : One<BossLevel>().PlayerHealth;
@@ -25,6 +26,8 @@ public class RuleTests : Play
             health(-1);
             Assert.Equal(shown[halfHearts], Hearts());
         }
+        health(-1);
+        Assert.Single(Object.FindObjectsOfType<FadeToGameOver>());
     }
 
     [Fact]
