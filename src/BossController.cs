@@ -117,7 +117,7 @@ public class BossController : MonoBehaviour
 
     #endregion
 
-    #region Coub State
+    #region State Methods
 
     private void CreateRandomExplosions()
     {

@@ -116,13 +116,13 @@ public class BossLevel : MonoBehaviour
         float value = Random.value;
 
         // About a 15% chance of a drop. Random.Range with int arguments excludes the upper bound,
-        // so rand is 0, 1 or 2.
+        // so whichPowerUp is 0, 1 or 2.
         if (value <= powerupChances)
         {
-            int rand = Random.Range(0, 3);
+            int whichPowerUp = Random.Range(0, 3);
 
             GameObject go = null;
-            switch (rand)
+            switch (whichPowerUp)
             {
                 default:
                 case 0:

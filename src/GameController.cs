@@ -330,8 +330,8 @@ public class GameController : MonoBehaviour
         {
             GameObject powerUpObj = null;
 
-            int coinFlip = Random.Range(0, 3);
-            switch (coinFlip)
+            int whichPowerUp = Random.Range(0, 3);
+            switch (whichPowerUp)
             {
                 case 0:
                     powerUpObj = Instantiate(HealthPickup, pos, Quaternion.identity, stuff.transform);

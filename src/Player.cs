@@ -47,15 +47,14 @@ public class Player : MonoBehaviour
 
     private void Animate ()
     {
-        // Despite the name, this holds the x part of the last direction; non-zero means the last
-        // move was horizontal.
-        float lastVertical = lastMovementDirection.x;
+        // Non-zero means the last move was horizontal.
+        float lastHorizontal = lastMovementDirection.x;
 
         // Horizontal Movement
-        if (lastVertical != 0)
+        if (lastHorizontal != 0)
         {
             // Left is drawn by mirroring the right-facing sprite.
-            spr.flipX = lastVertical < 0;
+            spr.flipX = lastHorizontal < 0;
 
             bool isMoving = movementDirection.x != 0;
             anim.Play("Base Layer.MoveHori");

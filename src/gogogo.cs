@@ -7,7 +7,7 @@ public class gogogo : MonoBehaviour
     public Image GoGoGoImg;
 
     bool isBlinking;
-    int isOn;
+    int blinkSteps;
 
     /// <summary>
     /// Counts physics steps while blinking. One step in every ten hides the prompt and the other
@@ -17,8 +17,8 @@ public class gogogo : MonoBehaviour
     {
         if (isBlinking)
         {
-            isOn++;
-            if (isOn % 10 < 1)
+            blinkSteps++;
+            if (blinkSteps % 10 < 1)
             {
                 GoGoGoText.SetActive(false);
                 GoGoGoImg.color = new Color(1f, 1f, 1f, 0f);
@@ -37,8 +37,8 @@ public class gogogo : MonoBehaviour
         }
     }
 
-    public void SetBlinking(bool boolValue)
+    public void SetBlinking(bool blinking)
     {
-        isBlinking = boolValue;
+        isBlinking = blinking;
     }
 }
