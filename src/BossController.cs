@@ -129,7 +129,7 @@ public class BossController : MonoBehaviour
             float y = Random.Range(minExplosionY, maxExplosionY);
             Vector3 pos = new Vector3(x, y);
 
-            GameObject go = Instantiate(Explosions, pos, Quaternion.identity);
+            Instantiate(Explosions, pos, Quaternion.identity);
         }
     }
 

@@ -156,7 +156,6 @@ public class BossLevel : MonoBehaviour
                 Vector3 pos = new Vector3(x, y, 0);
                 Quaternion rot = Quaternion.identity;
                 GameObject go = Instantiate(box, pos, rot, BoxContainer.transform);
-                BoxCollider2D bc = go.GetComponent<BoxCollider2D>();
                 go.GetComponent<BoxController>().bossLevel = this;
             }
         }
@@ -296,7 +295,7 @@ public class BossLevel : MonoBehaviour
         }
 
         // For example, 48 of 64 health left sets the bar fill to 0.75.
-        float newAmt = (float)bossHealth / (float)bossStartHealth;
+        float newAmt = (float)bossHealth / bossStartHealth;
 
         HealthBar.GetComponent<Image>().fillAmount = newAmt;
     }

@@ -27,8 +27,8 @@ public class FadeToGameOver : MonoBehaviour
                 currentTime += Time.deltaTime;
 
                 Color oldCol = img.color;
-                // Alpha is time divided by two, e.g. 1 second gives alpha 0.5.
-                oldCol.a = currentTime / 2;
+                // Alpha is time divided by timeToGoToGameOver, e.g. 1 second gives alpha 0.5.
+                oldCol.a = currentTime / timeToGoToGameOver;
 
                 if (oldCol.a >= 1)
                 {

@@ -216,7 +216,6 @@ public class GameController : MonoBehaviour
 
                     GameObject boxClone = Instantiate(box, pos, rot, stuff.transform);
                     boxClone.GetComponent<BoxController>().controller = this;
-                    BoxCollider2D collider2D = boxClone.GetComponent<BoxCollider2D>();
                 }
             }
         }
